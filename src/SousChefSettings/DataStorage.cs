@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web.Script.Serialization;
+using System.Windows.Forms;
+using LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings.Models;
+
+namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
+{
+    public class DataStorage
+    {
+        public List<StatusRecord> Statuses { get; }
+
+        public DataStorage(List<StatusRecord> statuses)
+        {
+            if (statuses == null)
+            {
+                Statuses = new List<StatusRecord>();
+            }
+            else
+            {
+                Statuses = statuses;
+            }
+        }
+
+        public int Count => Statuses.Count;
+
+        public StatusRecord GetStatus(string name)
+        {
+            return Statuses.FirstOrDefault(node => node.Name == name);
+        }
+        
+        public StatusRecord GetStatus(Guid id)
+        {
+            return Statuses.FirstOrDefault(node => node.Id == id);
+        }
+
+        /// <returns>maxOrderNumber + 1</returns>
+        public int GetOrderNumber()
+        {
+            var max = 0;
+            foreach (var status in Statuses)
+            {
+                if (status.Order + 1 > max)
+                {
+                    max = status.Order + 1;
+                }
+            }
+
+            return max;
+        }
+
+        /// <summary>
+        /// The status itself is counted in the list, so more than one match means a duplicate among
+        /// top-level statuses.
+        /// </summary>
+        public bool HasDuplicates(IStatusRecord status)
+        {
+            if (Statuses.Where(i => !i.IsSub && i.Name == status.Name).Count() > 1)
+            {
+                return true;
+            }
+
+            if (Statuses.Where(i => !i.IsSub && i.Order == status.Order).Count() > 1)
+            {
+                return true;
+            }
+
+            if (!status.IsSub)
+            {
+                // Only top-level records carry sub-statuses, so the cast is done only when IsSub
+                // is false.
+                foreach (var sub in ((StatusRecord) status).SubStatuses)
+                {
+                    // Sub-statuses are flagged only when three or more share a name or order; two
+                    // equal ones pass.
+                    if (((StatusRecord) status).SubStatuses.Where(i => i.Name == sub.Name).Count() > 2)
+                    {
+                        return true;
+                    }
+                    if (((StatusRecord) status).SubStatuses.Where(i => i.Order == sub.Order).Count() > 2)
+                    {
+                        return true;
+                    }
+                }
+            }
+            
+            return false;
+        }
+
+        public string Serialize(JavaScriptSerializer serializer)
+        {
+            return serializer.Serialize(Statuses);
+        }
+
+        public SubStatusRecord GetSubStatus(string parentName, string subName)
+        {
+            // Matches by name, so with repeated parent names only the first parent is searched.
+            return Statuses.FirstOrDefault(par => par.Name == parentName).SubStatuses
+                .FirstOrDefault(node => node.Name == subName);
+        }
+        
+        public SubStatusRecord GetSubStatus(Guid id)
+        {
+            foreach (var status in Statuses)
+            {
+                var node = status.SubStatuses.FirstOrDefault(stat => stat.Id == id);
+                if (node != null)
+                {
+                    return node;
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// New statuses start with empty sub-status and category lists, so later code can add to
+        /// them without null checks.
+        /// </summary>
+        public void AddStatus(string name, int order)
+        {
+            Statuses.Add(new StatusRecord
+            {
+                Id = Guid.NewGuid(),
+                Name = name, 
+                Order = order,
+                IsSub = false,
+                SubStatuses = new List<SubStatusRecord>(),
+                Categories = new List<Guid>()
+            });
+        }
+
+        public void AddSubStatus(string parentName, string name, int order)
+        {
+            GetStatus(parentName).SubStatuses.Add(new SubStatusRecord
+            {
+                Id = Guid.NewGuid(),
+                Name = name,
+                Order = order,
+                IsSub = true,
+            });
+        }
+
+        public void AddCategories(Guid id, List<Guid> categories)
+        {
+            // Replaces the list rather than merging into it.
+            Statuses.FirstOrDefault(node => node.Id == id).Categories = categories;
+        }
+
+        public void RemoveStatus(string name)
+        {
+            // Removes only the first status with that name.
+            Statuses.Remove(Statuses.FirstOrDefault(i => i.Name == name));
+        }
+
+        public void RemoveSubStatus(string parentName, string name)
+        {
+            var parent = Statuses.FirstOrDefault(par => par.Name == parentName).SubStatuses; ;
+            parent.Remove(parent.FirstOrDefault(i => i.Name == name));
+        }
+
+        public void FillTreeView(TreeView tree)
+        {
+            // Cleared first so that repeated calls rebuild the tree instead of adding nodes twice.
+            tree.Nodes.Clear();
+            foreach (var treeNode in Statuses)
+            {
+                tree.Nodes.Add(new TreeNode(treeNode.Name, treeNode.GetChildren()));
+            }
+        }
+    }
+}
