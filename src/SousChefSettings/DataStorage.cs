@@ -72,13 +72,13 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                 // is false.
                 foreach (var sub in ((StatusRecord) status).SubStatuses)
                 {
-                    // Sub-statuses are flagged only when three or more share a name or order; two
-                    // equal ones pass.
-                    if (((StatusRecord) status).SubStatuses.Where(i => i.Name == sub.Name).Count() > 2)
+                    // Each sub-status is counted in its own list too, so more than one match is a
+                    // duplicate.
+                    if (((StatusRecord) status).SubStatuses.Where(i => i.Name == sub.Name).Count() > 1)
                     {
                         return true;
                     }
-                    if (((StatusRecord) status).SubStatuses.Where(i => i.Order == sub.Order).Count() > 2)
+                    if (((StatusRecord) status).SubStatuses.Where(i => i.Order == sub.Order).Count() > 1)
                     {
                         return true;
                     }

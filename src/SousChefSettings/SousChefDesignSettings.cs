@@ -251,7 +251,7 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
 
             foreach (var orderType in importedSettings)
             {
-                if(_colorSettings.GetColorsSettingsByOrderTypeId(orderType.OrderTypeId) != null)
+                if(_colorSettings.GetAll().Any(colorRec => colorRec.OrderTypeId == orderType.OrderTypeId))
                 {
                     _colorSettings.AddOrUpdateColor(orderType);
                 }

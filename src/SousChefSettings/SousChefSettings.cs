@@ -12,17 +12,23 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
     public static class SousChefSettings
     {
         /// <summary>
+        /// The storage service's address; the environment variable SOUSCHEF_STORAGE_URL points it
+        /// elsewhere, such as at the stand-in on this machine.
+        /// </summary>
+        static string StorageUrl => Environment.GetEnvironmentVariable("SOUSCHEF_STORAGE_URL") ?? "https://plugin-storage.example/api/data/";
+
+        /// <summary>
         /// Returns default(T) on a non-OK status or a web error; the stored payload is a JSON
         /// string inside the raw_data field, so it is parsed twice.
         /// </summary>
         public static T LoadExternalSettings<T>(string settingName)
         {
-            var uri = $"https://plugin-storage.example/api/data/?org={GeneralSettings.CompanyId}&data_type={settingName}";
+            var uri = $"{StorageUrl}?org={GeneralSettings.CompanyId}&data_type={settingName}";
             var method = "GET";
 
             try
             {
-                var response = (HttpWebResponse)ApiRequest(new Uri(uri), method).GetResponse();
+                using var response = (HttpWebResponse)ApiRequest(new Uri(uri), method).GetResponse();
 
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
@@ -50,7 +56,7 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
         {
             var serializedSettings = JsonConvert.SerializeObject(objectSettings);
 
-            var uri = $"https://plugin-storage.example/api/data/";
+            var uri = StorageUrl;
             var method = "POST";
             var parameters = new Dictionary<string, object>
             {
@@ -61,7 +67,7 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
 
             try
             {
-                var response = (HttpWebResponse)ApiRequest(new Uri(uri), method, parameters).GetResponse();
+                using var response = (HttpWebResponse)ApiRequest(new Uri(uri), method, parameters).GetResponse();
 
                 if (response.StatusCode == HttpStatusCode.Created)
                 {

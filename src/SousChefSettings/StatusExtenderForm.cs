@@ -66,10 +66,10 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                 // committed before the editors are refilled.
                 StatusesTreeView.BeforeSelect +=
                     new TreeViewCancelEventHandler(OnBeforeSelected_Click);
-                // A click on the tree clears the selection, which lets "Add status" add a
-                // top-level status instead of a sub-status.
-                StatusesTreeView.Click +=
-                    new EventHandler(OnStatusList_Click);
+                // A click on the tree beside the nodes clears the selection, which lets "Add status"
+                // add a top-level status instead of a sub-status.
+                StatusesTreeView.MouseDown +=
+                    new MouseEventHandler(OnStatusList_Click);
                 CategoriesListBox.ItemCheck
                     += new ItemCheckEventHandler(CategoriesListBox_ItemCheck);
                 /*-Panel------------------
@@ -193,16 +193,20 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
         }
 
         /// <summary>
-        /// Validates uniqueness, then writes the editor values into the stored record. The tree and
-        /// editors are redrawn only when something actually changed. It throws, and stores nothing,
-        /// when the name or order clashes.
+        /// Validates uniqueness of the editor values, then writes them into the stored record. The
+        /// tree and editors are redrawn only when something actually changed. It throws, and stores
+        /// nothing, when the name or order clashes; with no current status there is nothing to write.
         /// </summary>
         private void CheckAndSave()
         {
             bool saveAndShow = false;
-            if (_statuses != null)
+            if (_statuses != null && _currStatus != null)
             {
-                if (_statuses.HasDuplicates(_currStatus))
+                var (name, order) = (_currStatus.Name, _currStatus.Order);
+                (_currStatus.Name, _currStatus.Order) = (StatusNameBox.Text, (int)StatusNumberBox.Value);
+                var hasDuplicates = _statuses.HasDuplicates(_currStatus);
+                (_currStatus.Name, _currStatus.Order) = (name, order);
+                if (hasDuplicates)
                 {
                     throw new Exception("Name and order should be unique. \nSettings have not been saved.");
                 }
@@ -225,7 +229,7 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                         saveAndShow = true;
                         foreach (var current in cat)
                         {
-                            ((StatusRecord)_currStatus).Categories.Add(_categories.First(c => c.Name.ToString() == current.ToString()).Id);
+                            ((StatusRecord)_currStatus).Categories.Add(_categories.First(c => c.NameLocal.ToString() == current.ToString()).Id);
                         }
                         _statuses.AddCategories(_currStatus.Id, ((StatusRecord)_currStatus).Categories);
                         _savedChecedChanged = false;
@@ -288,15 +292,14 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
 
         /// <summary>
         /// Fired by the designer-wired change events of the name, order, Auto and category
-        /// controls. _changeLocker suppresses it while FillStatusData is loading values.
+        /// controls; it marks the edit as unsaved, and CheckAndSave writes it into the record.
+        /// _changeLocker suppresses it while FillStatusData is loading values.
         /// </summary>
         private void CellChanged(object s, EventArgs a)
         {          
             if (!_changeLocker)
             {
                 _savedState = false;
-                _currStatus.Name = StatusNameBox.Text;
-                _currStatus.Order = (int)StatusNumberBox.Value;
             }
         }
 
@@ -322,13 +325,27 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                 if (!_savedState && _currStatus != null)
                 {
                     // The handler is detached while CheckAndSave runs, because that call rebuilds
-                    // the tree and could raise BeforeSelect again.
+                    // the tree and could raise BeforeSelect again; it is put back even on a clash.
                     StatusesTreeView.BeforeSelect -=
                     new TreeViewCancelEventHandler(OnBeforeSelected_Click);
-                    CheckAndSave();
-                    StatusesTreeView.BeforeSelect +=
-                    new TreeViewCancelEventHandler(OnBeforeSelected_Click);
-
+                    var (index, parentIndex) = (node.Index, node.Parent?.Index);
+                    try
+                    {
+                        CheckAndSave();
+                    }
+                    finally
+                    {
+                        StatusesTreeView.BeforeSelect +=
+                        new TreeViewCancelEventHandler(OnBeforeSelected_Click);
+                    }
+                    // A rebuilt tree no longer holds the node: its twin at the same place is selected.
+                    var rebuilt = parentIndex == null ? StatusesTreeView.Nodes[index] : StatusesTreeView.Nodes[parentIndex.Value].Nodes[index];
+                    if (rebuilt != node)
+                    {
+                        e.Cancel = true;
+                        StatusesTreeView.SelectedNode = rebuilt;
+                        return;
+                    }
                 }
                 IStatusRecord selected;
                 if (node.Level == 0)
@@ -356,6 +373,8 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
             }
             catch (Exception error)
             {
+                // The editors keep the current status, so the tree keeps its node selected too.
+                e.Cancel = true;
                 GuiUtil.ShowMessageBox(this, error.Message, "SousChef", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
@@ -363,7 +382,10 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
 
         private void OnStatusList_Click(object sender, EventArgs e)
         {
-            StatusesTreeView.SelectedNode = null;
+            if (StatusesTreeView.GetNodeAt(StatusesTreeView.PointToClient(MousePosition)) == null)
+            {
+                StatusesTreeView.SelectedNode = null;
+            }
         }
 
         /// <summary>

@@ -165,10 +165,9 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings.DesignSettin
 
         public bool RemoveColor(ColorRecord colorRecord) => _colorsForOrderTypes.Remove(colorRecord);
         /// <summary>
-        /// For an unknown id, the lookup returns the first record, and that record is removed
-        /// instead.
+        /// Removes only that order type's record; for an unknown id nothing is removed.
         /// </summary>
-        public bool RemoveColorByOrderTypeId(Guid orderTypeId) => _colorsForOrderTypes.Remove(GetColorsSettingsByOrderTypeId(orderTypeId));
+        public bool RemoveColorByOrderTypeId(Guid orderTypeId) => _colorsForOrderTypes.Remove(_colorsForOrderTypes.FirstOrDefault(colorRec => colorRec.OrderTypeId == orderTypeId));
 
         public void SetDefaultColors()
         {
