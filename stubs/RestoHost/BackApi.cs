@@ -26,14 +26,10 @@ namespace Resto.BackApi.Core
         {
             Name = name;
             Items = items;
-            Id = id;
-            Color = color;
         }
 
         public string Name { get; }
         public BaseMenuItem[] Items { get; }
-        public string Id { get; }
-        public Color? Color { get; }
     }
 }
 

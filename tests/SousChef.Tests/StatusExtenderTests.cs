@@ -9,7 +9,7 @@ namespace SousChef.Tests
 {
     public class StatusExtenderTests
     {
-        private const string Saved_ = "Настройки сохранены.";
+        private const string SavedMessage = "Настройки сохранены.";
 
         public StatusExtenderTests() => StartHost();
 
@@ -41,7 +41,7 @@ namespace SousChef.Tests
                 tab.Click("Save");
                 Assert.Equal(new[] { "Hot", "NewStatus2" }, tab.Texts(tab.Tree.Nodes));
             }
-            Assert.Equal(Saved_, Messages.Last());
+            Assert.Equal(SavedMessage, Messages.Last());
             Assert.Equal(new[] { "Hot", "NewStatus2" }, Saved().Select(s => s.Name));
         }
 
@@ -119,7 +119,7 @@ namespace SousChef.Tests
                 Assert.Equal(new[] { "Hot" }, tab.Texts(tab.Tree.Nodes));
                 Assert.Empty(tab.Tree.Nodes[0].Nodes);
             }
-            Assert.Equal(Saved_, Messages.Last());
+            Assert.Equal(SavedMessage, Messages.Last());
             Assert.Equal("Hot", Saved().Single().Name);
             Assert.Empty(Saved().Single().SubStatuses);
         }
