@@ -1,5 +1,5 @@
-// Stand-in for the host program's data layer: entities come from host-data.json beside this
-// assembly; plug-in settings are kept in a file outside the source tree (see the README).
+// Stand-in for the host program's data layer: entities come from host-data.json in the program's
+// folder; plug-in settings are kept in a file outside the source tree (see the README).
 using System;
 using System.Collections.Generic;
 using System.IO;
