@@ -246,7 +246,10 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                 _savedState = false;
                 if (saveAndShow)
                 {
+                    // The rebuilt tree keeps its expanded statuses, so no row moves under a click.
+                    var expanded = StatusesTreeView.Nodes.Cast<TreeNode>().Where(n => n.IsExpanded).Select(n => n.Index).ToList();
                     _statuses.FillTreeView(StatusesTreeView);
+                    expanded.ForEach(i => StatusesTreeView.Nodes[i].Expand());
                     FillStatusData();
                 }
             }
@@ -488,11 +491,15 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                 {
                     _statuses.RemoveSubStatus(StatusesTreeView.SelectedNode.Parent.Text, StatusesTreeView.SelectedNode.Text);
                 }
-                StatusesTreeView.SelectedNode.Remove();
+                // The removed record is no longer committed, and the tree moves no selection onto a
+                // neighbour when its node goes.
+                var node = StatusesTreeView.SelectedNode;
+                _currStatus = null;
+                StatusesTreeView.SelectedNode = null;
+                node.Remove();
                 StatusesTreeView.Refresh();
                 LockControl();
                 _savedState = false;
-                _currStatus = null;
             }
             catch (Exception error)
             {

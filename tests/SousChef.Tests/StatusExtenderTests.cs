@@ -125,6 +125,51 @@ namespace SousChef.Tests
         }
 
         [Fact]
+        public void DeleteStatus_AfterAnUnsavedEdit_ShowsNoErrorAndLeavesNothingSelected()
+        {
+            Save(Status("Hot", 1, "Plated", "Boxed"), Status("Cold", 2));
+            using (var tab = new HostedTab())
+            {
+                tab.Tree.SelectedNode = tab.Tree.Nodes[0].Nodes[1];
+                tab.NameBox.Text = "Bagged";
+                var shown = Messages.Count;
+                tab.Click("Delete status");
+                Assert.Equal(shown, Messages.Count);
+                Assert.Null(tab.Tree.SelectedNode);
+                Assert.False(tab.NameBox.Enabled);
+
+                tab.Click("Add status");
+                tab.Click("Save");
+                Assert.Equal(new[] { "Hot", "Cold", "NewStatus3" }, tab.Texts(tab.Tree.Nodes));
+            }
+            Assert.Equal(new[] { "Plated" }, Saved()[0].SubStatuses.Select(s => s.Name));
+        }
+
+        [Fact]
+        public void ClickAfterAnEdit_WithNothingSelected_SelectsTheClickedStatusAndKeepsTheEdit()
+        {
+            Save(Status("Hot", 1, "Plated"), Status("Cold", 2), Status("Warm", 3));
+            using (var tab = new HostedTab())
+            {
+                var tree = tab.Tree;
+                tree.Nodes[0].Expand();
+                tree.SelectedNode = tree.Nodes[1];
+                var warmRow = tree.Nodes[2].Bounds.Location + new System.Drawing.Size(2, 2);
+                tree.SelectedNode = null;
+                tab.Find<NumericUpDown>("StatusNumberBox").Value = 7;
+
+                // The tree takes focus with no selection and selects its first node, then the press lands.
+                typeof(Control).GetMethod("OnGotFocus", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(tree, new object[] { EventArgs.Empty });
+                tree.SelectedNode = tree.GetNodeAt(warmRow);
+                Assert.Equal("Warm", tree.SelectedNode?.Text);
+                Assert.Equal("Warm", tab.NameBox.Text);
+                tab.Click("Save");
+            }
+            Assert.Equal(7, Saved()[1].Order);
+        }
+
+        [Fact]
         public void Refresh_RefillsEditorsFromTheStatus()
         {
             Save(Status("Hot", 1));
