@@ -45,6 +45,7 @@ namespace StorageService
                 using (var response = context.Response)
                 {
                     response.StatusCode = Answer(context.Request, out var body);
+                    response.KeepAlive = false;
                     var bytes = body == null ? new byte[0] : Encoding.UTF8.GetBytes(body.ToString(Formatting.None));
                     response.ContentType = "application/json";
                     response.ContentLength64 = bytes.Length;
