@@ -383,9 +383,9 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
 
         }
 
-        private void OnStatusList_Click(object sender, EventArgs e)
+        private void OnStatusList_Click(object sender, MouseEventArgs e)
         {
-            if (StatusesTreeView.GetNodeAt(StatusesTreeView.PointToClient(MousePosition)) == null)
+            if (StatusesTreeView.GetNodeAt(e.Location) == null)
             {
                 StatusesTreeView.SelectedNode = null;
             }
