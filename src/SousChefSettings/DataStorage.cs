@@ -66,19 +66,20 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                 return true;
             }
 
-            if (!status.IsSub)
+            // Only top-level records carry sub-statuses, so a sub-status is checked among those
+            // of its parent.
+            var parent = status.IsSub ? Statuses.FirstOrDefault(p => p.SubStatuses.Contains(status as SubStatusRecord)) : (StatusRecord) status;
+            if (parent != null)
             {
-                // Only top-level records carry sub-statuses, so the cast is done only when IsSub
-                // is false.
-                foreach (var sub in ((StatusRecord) status).SubStatuses)
+                foreach (var sub in parent.SubStatuses)
                 {
                     // Each sub-status is counted in its own list too, so more than one match is a
                     // duplicate.
-                    if (((StatusRecord) status).SubStatuses.Where(i => i.Name == sub.Name).Count() > 1)
+                    if (parent.SubStatuses.Where(i => i.Name == sub.Name).Count() > 1)
                     {
                         return true;
                     }
-                    if (((StatusRecord) status).SubStatuses.Where(i => i.Order == sub.Order).Count() > 1)
+                    if (parent.SubStatuses.Where(i => i.Order == sub.Order).Count() > 1)
                     {
                         return true;
                     }

@@ -191,16 +191,18 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
         private void UpdateOrderType(Guid orderTypeId, OrderType orderTypeIiko)
         {
             //обновить имена в списке
-            if (OrderTypesComboBox.SelectedItem == _currentOrderTypes[orderTypeId])
+            var oldName = _currentOrderTypes[orderTypeId];
+            if (OrderTypesComboBox.SelectedItem == oldName)
             {
                 System.Windows.MessageBox.Show($"Наименование тпиа заказа было изменено на '{orderTypeIiko.Name}'.", "SousChef", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
             }
 
-            // The old name is removed and the new one appended, so a renamed type moves to the end
-            // of the list.
-            OrderTypesComboBox.Items.Remove(_currentOrderTypes[orderTypeId]);
+            // The new name is appended, and selected in place of a selected old one, before the
+            // old name is removed, so a renamed type stays selected and moves to the end of the list.
             _currentOrderTypes[orderTypeIiko.Id] = orderTypeIiko.Name;
             OrderTypesComboBox.Items.Add(_currentOrderTypes[orderTypeIiko.Id]);
+            if (OrderTypesComboBox.SelectedItem == oldName) OrderTypesComboBox.SelectedItem = _currentOrderTypes[orderTypeIiko.Id];
+            OrderTypesComboBox.Items.Remove(oldName);
         }
         /// <summary>
         /// Each new type gets an empty colour record so later lookups by its id find an entry.
@@ -224,7 +226,7 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
         {
             if (!CheckSelectedItem()) return;
 
-            _colorSettings.SaveSettings();
+            if (!_colorSettings.SaveSettings()) return;
 
             System.Windows.MessageBox.Show("Настройки сохранены.", "SousChef", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Asterisk);
         }

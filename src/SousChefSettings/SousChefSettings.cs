@@ -82,7 +82,8 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                 // exception message.
                 if (ex.Response != null)
                 {
-                    var responseText = new StreamReader(ex.Response.GetResponseStream()).ReadToEnd();
+                    using var errorResponse = ex.Response;
+                    var responseText = new StreamReader(errorResponse.GetResponseStream()).ReadToEnd();
 
                     MessageBox.Show("Ошибка при сохранении внешних настроек.\n" + responseText,
                     "SousChef", MessageBoxButtons.OK, MessageBoxIcon.Error);

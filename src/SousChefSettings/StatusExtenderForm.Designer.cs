@@ -67,7 +67,7 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
             this.CategoriesListBox.Name = "CategoriesListBox";
             this.CategoriesListBox.Size = new System.Drawing.Size(208, 379);
             this.CategoriesListBox.TabIndex = 5;
-            this.CategoriesListBox.SelectedValueChanged += new System.EventHandler(this.CellChanged);
+            this.CategoriesListBox.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.CellChanged);
             // 
             // CategoriesLabel
             // 

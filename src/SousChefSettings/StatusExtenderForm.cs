@@ -140,7 +140,7 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                 // the current status. _savedState then becomes true, so the rejected edit is not
                 // offered again on close.
                 var settingsJson = (new DataStorage(_controller.LoadSettings<List<StatusRecord>>(_settingName))).Statuses;
-                var oldStatus = settingsJson.Where(w => w.Id == _currStatus.Id).FirstOrDefault();
+                var oldStatus = settingsJson.Where(w => w.Id == _currStatus?.Id).FirstOrDefault();
                 if (oldStatus != null)
                 {
                     StatusNameBox.Text = oldStatus.Name;
@@ -268,8 +268,8 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
         }
 
         /// <summary>
-        /// Hooked to HandleDestroyed. If the user confirms, validation errors from CheckAndSave are
-        /// swallowed and the settings are written anyway.
+        /// Hooked to HandleDestroyed. If the user confirms, the settings are written unless
+        /// CheckAndSave refuses the edit; its error is shown then and nothing is written.
         /// </summary>
         private void OnFormClosing(object s, EventArgs a)
         {
@@ -279,10 +279,7 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                 var dialogResult = GuiUtil.ShowMessageBox(this, "Сохранитиь настройки?", "SousChef", MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
                 if (dialogResult == DialogResult.OK)
                 {
-                    try {
-                        CheckAndSave();
-                    }
-                    catch { }
+                    CheckAndSave();
                     _controller.SaveSettings(_statuses.Statuses, _settingName);
                 }
             }
@@ -320,8 +317,8 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                 {
                     return;
                 }
-                // Reselecting a node whose text equals the current name does nothing.
-                if (_currStatus != null && _currStatus.Name == node.Text)
+                // Reselecting the selected node, whose text equals the current name, does nothing.
+                if (_currStatus != null && _currStatus.Name == node.Text && node.IsSelected)
                 {
                     return;
                 }

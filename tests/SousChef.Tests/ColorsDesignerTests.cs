@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
+using LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings;
 using LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings.DesignSettings;
 using LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings.Models;
 using Resto.Data;
@@ -71,6 +74,19 @@ namespace SousChef.Tests
                 added.Deleted = true;
                 EntityManager.INSTANCE.GetAll<OrderType>().Single(o => o.Id == removed).Deleted = false;
             }
+        }
+
+        [Fact]
+        public void SavingAndLoadingRepeatedly_LeavesNoConnectionHeld()
+        {
+            var designer = new ColorsDesigner();
+            var done = Task.Run(() =>
+            {
+                for (var i = 0; i < 3; i++) designer.SaveSettings();
+                for (var i = 0; i < 3; i++) SousChefSettings.LoadExternalSettings<List<ColorRecord>>(GeneralSettings.DesignSettingsName);
+            });
+
+            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
         }
 
         [Fact]

@@ -88,7 +88,7 @@ namespace SousChef.Tests
         [Fact]
         public void EditStatus_ClashingName_IsRefusedAndTabGoesOnWorking()
         {
-            Save(Status("Hot", 1, "Plated"), Status("Cold", 2));
+            Save(Status("Hot", 1, "Plated", "Boxed"), Status("Cold", 2));
             using (var tab = new HostedTab())
             {
                 tab.Tree.SelectedNode = tab.Tree.Nodes[1];
@@ -102,7 +102,41 @@ namespace SousChef.Tests
                 tab.Tree.SelectedNode = tab.Tree.Nodes[0].Nodes[0];
                 Assert.Equal(new[] { "Hot", "Iced" }, tab.Texts(tab.Tree.Nodes));
                 Assert.Equal("Plated", tab.NameBox.Text);
+
+                tab.NameBox.Text = "Boxed";
+                tab.Tree.SelectedNode = tab.Tree.Nodes[1];
+                Assert.StartsWith("Name and order should be unique.", Messages.Last());
+                Assert.Equal(new[] { "Plated", "Boxed" }, tab.Texts(tab.Tree.Nodes[0].Nodes));
             }
+        }
+
+        [Fact]
+        public void SelectSubStatus_NamedLikeOneUnderAnotherStatus_ShowsTheSelectedOne()
+        {
+            var cold = Status("Cold", 2, "Plated");
+            cold.SubStatuses[0].Order = 2;
+            Save(Status("Hot", 1, "Plated"), cold);
+            using (var tab = new HostedTab())
+            {
+                tab.Tree.SelectedNode = tab.Tree.Nodes[0].Nodes[0];
+                tab.Tree.SelectedNode = tab.Tree.Nodes[1].Nodes[0];
+                Assert.Equal(2, tab.Find<NumericUpDown>("StatusNumberBox").Value);
+            }
+        }
+
+        [Fact]
+        public void CheckSection_AlreadySelectedRowAfterASave_IsSavedToo()
+        {
+            Save(Status("Hot", 1));
+            using (var tab = new HostedTab())
+            {
+                tab.Tree.SelectedNode = tab.Tree.Nodes[0];
+                tab.Sections.SelectedIndex = 2;
+                tab.Click("Save");
+                tab.Sections.SetItemChecked(2, true);
+                tab.Click("Save");
+            }
+            Assert.Equal(new[] { new Guid("1de4601c-f337-4ddc-9440-000470d17743") }, Saved().Single().Categories);
         }
 
         [Fact]
@@ -196,6 +230,21 @@ namespace SousChef.Tests
             }
             Assert.Contains("Сохранитиь настройки?", Messages);
             Assert.Equal(saved, Saved().Select(s => s.Name));
+        }
+
+        [Fact]
+        public void ClosingWithAClashingEdit_ShowsTheErrorAndSavesNothing()
+        {
+            Save(Status("Hot", 1), Status("Cold", 2));
+            using (var tab = new HostedTab())
+            {
+                tab.Click("Add status");
+                tab.Tree.SelectedNode = tab.Tree.Nodes[1];
+                tab.NameBox.Text = "Hot";
+                tab.Close();
+            }
+            Assert.StartsWith("Name and order should be unique.", Messages.Last());
+            Assert.Equal(new[] { "Hot", "Cold" }, Saved().Select(s => s.Name));
         }
 
         [Fact]

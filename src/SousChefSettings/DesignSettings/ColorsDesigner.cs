@@ -136,11 +136,12 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings.DesignSettin
             }
         }
 
-        public void SaveSettings()
+        public bool SaveSettings()
         {
             DeleteDefaultColorsFromCustomList();
-            // Writes the list left after default instances are stripped.
-            SousChefSettings.SaveExternalSettings(GeneralSettings.CompanyId, _colorsForOrderTypes, GeneralSettings.DesignSettingsName);
+            // Writes the list left after default instances are stripped; false when the service
+            // did not store it.
+            return SousChefSettings.SaveExternalSettings(GeneralSettings.CompanyId, _colorsForOrderTypes, GeneralSettings.DesignSettingsName);
         }
 
         /// <summary>
