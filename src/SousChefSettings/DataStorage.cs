@@ -157,17 +157,17 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
 
         public void RemoveSubStatus(string parentName, string name)
         {
-            var parent = Statuses.FirstOrDefault(par => par.Name == parentName).SubStatuses; ;
-            parent.Remove(parent.FirstOrDefault(i => i.Name == name));
+            var subStatuses = Statuses.FirstOrDefault(par => par.Name == parentName).SubStatuses;
+            subStatuses.Remove(subStatuses.FirstOrDefault(i => i.Name == name));
         }
 
         public void FillTreeView(TreeView tree)
         {
             // Cleared first so that repeated calls rebuild the tree instead of adding nodes twice.
             tree.Nodes.Clear();
-            foreach (var treeNode in Statuses)
+            foreach (var status in Statuses)
             {
-                tree.Nodes.Add(new TreeNode(treeNode.Name, treeNode.GetChildren()));
+                tree.Nodes.Add(new TreeNode(status.Name, status.GetChildren()));
             }
         }
     }

@@ -17,9 +17,9 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
         private Button _refreshButton, _saveSettings, _addStatus, _deleteStatus;
         private readonly string _settingName = "StatusExtender";
         private IStatusRecord _currStatus;
-        private FlowLayoutPanel panelTop = new FlowLayoutPanel();
+        private FlowLayoutPanel _panelTop = new FlowLayoutPanel();
 
-        private bool _savedChecedChanged = false;
+        private bool _categoriesChanged = false;
         private bool _changeLocker = false;
         private bool _savedState = true;
         private int _numberCounter = 0;
@@ -38,8 +38,8 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                 InitializeComponent();
                 _controller = new TabMenuController(this);
 
-                var settingsJson = _controller.LoadSettings<List<StatusRecord>>(_settingName);
-                _statuses = new DataStorage(settingsJson);
+                var savedStatuses = _controller.LoadSettings<List<StatusRecord>>(_settingName);
+                _statuses = new DataStorage(savedStatuses);
 
                 // With no saved statuses, the numbering for new statuses starts at 1.
                 if (_statuses.Count < 1)
@@ -65,11 +65,11 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                 // BeforeSelect, not AfterSelect, so pending edits of the previous status are
                 // committed before the editors are refilled.
                 StatusesTreeView.BeforeSelect +=
-                    new TreeViewCancelEventHandler(OnBeforeSelected_Click);
+                    new TreeViewCancelEventHandler(OnBeforeSelect);
                 // A click on the tree beside the nodes clears the selection, which lets "Add status"
                 // add a top-level status instead of a sub-status.
                 StatusesTreeView.MouseDown +=
-                    new MouseEventHandler(OnStatusList_Click);
+                    new MouseEventHandler(OnStatusList_MouseDown);
                 CategoriesListBox.ItemCheck
                     += new ItemCheckEventHandler(CategoriesListBox_ItemCheck);
                 /*-Panel------------------
@@ -94,13 +94,13 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                 {
                     CategoriesListBox.Items.Add(cat.NameLocal);
                 }
-                panelTop.Controls.Add(_refreshButton);
-                panelTop.Controls.Add(_saveSettings);
-                panelTop.Controls.Add(_addStatus);
-                panelTop.Controls.Add(_deleteStatus);
-                panelTop.Width = 500;
-                panelTop.Name = "PanelTop";
-                Controls.Add(panelTop);
+                _panelTop.Controls.Add(_refreshButton);
+                _panelTop.Controls.Add(_saveSettings);
+                _panelTop.Controls.Add(_addStatus);
+                _panelTop.Controls.Add(_deleteStatus);
+                _panelTop.Width = 500;
+                _panelTop.Name = "PanelTop";
+                Controls.Add(_panelTop);
 
                 /*-end Panel----------------
                 -----------------------*/
@@ -118,7 +118,7 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
 
         private void CategoriesListBox_ItemCheck(object sender, ItemCheckEventArgs e)
         {
-            _savedChecedChanged = true;
+            _categoriesChanged = true;
         }
 
         /// <summary>
@@ -139,8 +139,8 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                 // On failure, the name and order boxes are reset from the persisted settings for
                 // the current status. _savedState then becomes true, so the rejected edit is not
                 // offered again on close.
-                var settingsJson = (new DataStorage(_controller.LoadSettings<List<StatusRecord>>(_settingName))).Statuses;
-                var oldStatus = settingsJson.Where(w => w.Id == _currStatus?.Id).FirstOrDefault();
+                var savedStatuses = (new DataStorage(_controller.LoadSettings<List<StatusRecord>>(_settingName))).Statuses;
+                var oldStatus = savedStatuses.Where(w => w.Id == _currStatus?.Id).FirstOrDefault();
                 if (oldStatus != null)
                 {
                     StatusNameBox.Text = oldStatus.Name;
@@ -212,12 +212,12 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                 }
                 if (!_currStatus.IsSub)
                 {
-                    var cat = CategoriesListBox.CheckedItems;
+                    var checkedCategories = CategoriesListBox.CheckedItems;
 
 
-                    // The _savedChecedChanged flag is needed because a check change leaves name,
+                    // The _categoriesChanged flag is needed because a check change leaves name,
                     // order and Auto untouched.
-                    if (_statuses.GetStatus(_currStatus.Id).Name != StatusNameBox.Text || _statuses.GetStatus(_currStatus.Id).Order != (int)StatusNumberBox.Value || ((StatusRecord)_currStatus).Auto != AutoCheckBox.Checked || _savedChecedChanged)
+                    if (_statuses.GetStatus(_currStatus.Id).Name != StatusNameBox.Text || _statuses.GetStatus(_currStatus.Id).Order != (int)StatusNumberBox.Value || ((StatusRecord)_currStatus).Auto != AutoCheckBox.Checked || _categoriesChanged)
                     {
                         _statuses.GetStatus(_currStatus.Id).Name = StatusNameBox.Text;
                         _statuses.GetStatus(_currStatus.Id).Order = (int)StatusNumberBox.Value;
@@ -227,12 +227,12 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                         if (((StatusRecord)_currStatus).Categories == null) ((StatusRecord)_currStatus).Categories = new List<Guid>();
                         ((StatusRecord)_currStatus).Categories.Clear();
                         saveAndShow = true;
-                        foreach (var current in cat)
+                        foreach (var current in checkedCategories)
                         {
                             ((StatusRecord)_currStatus).Categories.Add(_categories.First(c => c.NameLocal.ToString() == current.ToString()).Id);
                         }
                         _statuses.AddCategories(_currStatus.Id, ((StatusRecord)_currStatus).Categories);
-                        _savedChecedChanged = false;
+                        _categoriesChanged = false;
                     }
                 }
                 else if(_statuses.GetSubStatus(_currStatus.Id).Name != StatusNameBox.Text || _statuses.GetSubStatus(_currStatus.Id).Order != (int)StatusNumberBox.Value)
@@ -307,7 +307,7 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
         /// Enables the editors on any selection. It then commits the old status and finds the new
         /// record by node text. Names are assumed unique at each level, since lookups go by text.
         /// </summary>
-        private void OnBeforeSelected_Click(object sender, TreeViewCancelEventArgs e)
+        private void OnBeforeSelect(object sender, TreeViewCancelEventArgs e)
         {
             try
             {
@@ -327,7 +327,7 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                     // The handler is detached while CheckAndSave runs, because that call rebuilds
                     // the tree and could raise BeforeSelect again; it is put back even on a clash.
                     StatusesTreeView.BeforeSelect -=
-                    new TreeViewCancelEventHandler(OnBeforeSelected_Click);
+                    new TreeViewCancelEventHandler(OnBeforeSelect);
                     var (index, parentIndex) = (node.Index, node.Parent?.Index);
                     try
                     {
@@ -336,7 +336,7 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                     finally
                     {
                         StatusesTreeView.BeforeSelect +=
-                        new TreeViewCancelEventHandler(OnBeforeSelected_Click);
+                        new TreeViewCancelEventHandler(OnBeforeSelect);
                     }
                     // A rebuilt tree no longer holds the node: its twin at the same place is selected.
                     var rebuilt = parentIndex == null ? StatusesTreeView.Nodes[index] : StatusesTreeView.Nodes[parentIndex.Value].Nodes[index];
@@ -380,7 +380,7 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
 
         }
 
-        private void OnStatusList_Click(object sender, MouseEventArgs e)
+        private void OnStatusList_MouseDown(object sender, MouseEventArgs e)
         {
             if (StatusesTreeView.GetNodeAt(e.Location) == null)
             {
@@ -395,7 +395,7 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
         {
             foreach (Control control in Controls)
             {
-                if (control.Name != StatusesTreeView.Name && control.Name != panelTop.Name)
+                if (control.Name != StatusesTreeView.Name && control.Name != _panelTop.Name)
                 {
                     control.Enabled = false;
                 }
