@@ -33,9 +33,9 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems
                 var settingsFromDb = EntityManager.INSTANCE.GetAll<PluginSettings>();
                 EntityManager.INSTANCE.SaveEntities();
                 
-                var getSetting = PluginSettingsService.Deserialize(settingsFromDb
+                var storedSetting = PluginSettingsService.Deserialize(settingsFromDb
                     .FirstOrDefault(s => s.PluginKey == StatusExtenderPlugin.AssemblyId).RawValue).First(c => c.Key == settingName);
-                var setting = getSetting as Resto.Common.Plugins.TextBox;
+                var setting = storedSetting as Resto.Common.Plugins.TextBox;
                 var settingValue = setting.Value;
 
                 try
@@ -64,10 +64,10 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems
         {
             try
             {
-                var serializer = _serializer.Serialize(setting);
+                var serializedSetting = _serializer.Serialize(setting);
 
-                var cont = EntityManager.INSTANCE.GetAll<PluginSettings>();
-                var setObject = cont.FirstOrDefault(c => c.PluginKey == StatusExtenderPlugin.AssemblyId);
+                var settingsFromDb = EntityManager.INSTANCE.GetAll<PluginSettings>();
+                var setObject = settingsFromDb.FirstOrDefault(c => c.PluginKey == StatusExtenderPlugin.AssemblyId);
 
                 if (setObject == null) // если не нашли никаких настроект для нашего плагина
                 {
@@ -78,12 +78,12 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems
                 
                 var settings = PluginSettingsService.Deserialize(setObject.RawValue);
                 settings.RemoveAll(s => s.Key == settingName);
-                var setter = new Resto.Common.Plugins.TextBox();
-                setter.LabelText = settingName;
-                setter.Key = settingName;
-                setter.IsReadonly = false;
-                setter.Value = serializer;
-                settings.Add(setter);
+                var newSetting = new Resto.Common.Plugins.TextBox();
+                newSetting.LabelText = settingName;
+                newSetting.Key = settingName;
+                newSetting.IsReadonly = false;
+                newSetting.Value = serializedSetting;
+                settings.Add(newSetting);
                 
                 var serJson = PluginSettingsService.Serialize(settings);
                 setObject.RawValue = serJson;

@@ -11,7 +11,7 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
         public ExtenderTabPage(string baseTabName)
             : base(baseTabName)
         {
-            this.tabHelpIndex = new int?(3050);
+            this.tabHelpIndex = 3050;
         }
 
         public ExtenderTabPage(string tabBaseName, int? tabHelpIndex)
