@@ -20,7 +20,7 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
         /// Resolved on every read from the current combo selection; empty Guid when nothing
         /// matches.
         /// </summary>
-        private Guid _orderTypeId
+        private Guid SelectedOrderTypeId
         {
             get { return GetOrderTypeId(OrderTypesComboBox.SelectedItem); }
         }
@@ -93,7 +93,7 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
             button.Background = new System.Windows.Media.SolidColorBrush(color);
             _colorSettings.AddOrUpdateColor(new Models.ColorRecord
             {
-                OrderTypeId = _orderTypeId,
+                OrderTypeId = SelectedOrderTypeId,
 
                 BackgroundColor = ((System.Windows.Media.SolidColorBrush)BackgroundColor.Background).ConvertColor(),
                 CommentBackgroundColor = ((System.Windows.Media.SolidColorBrush)CommentBackgroundColor.Background).ConvertColor(),
@@ -113,16 +113,16 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
         {
             if (!CheckSelectedItem()) return;
 
-            var color = _colorSettings.GetColorsSettingsByOrderTypeId(_orderTypeId);
+            var colorRecord = _colorSettings.GetColorsSettingsByOrderTypeId(SelectedOrderTypeId);
 
-            BackgroundColor.Background = color.BackgroundColor.ConvertColor();
-            FontColor.Background = color.FontColor.ConvertColor();
-            CommentBackgroundColor.Background = color.CommentBackgroundColor.ConvertColor();
-            CommentFontColor.Background = color.CommentFontColor.ConvertColor();
-            DefaultProductBackgroundColor.Background = color.DefaultProductBackgroundColor.ConvertColor();
-            DefaultProductFontColor.Background = color.DefaultProductFontColor.ConvertColor();
-            ProductCommentBackgroundColor.Background = color.ProductCommentBackgroundColor.ConvertColor();
-            ProductCommentFontColor.Background = color.ProductCommentFontColor.ConvertColor();
+            BackgroundColor.Background = colorRecord.BackgroundColor.ConvertColor();
+            FontColor.Background = colorRecord.FontColor.ConvertColor();
+            CommentBackgroundColor.Background = colorRecord.CommentBackgroundColor.ConvertColor();
+            CommentFontColor.Background = colorRecord.CommentFontColor.ConvertColor();
+            DefaultProductBackgroundColor.Background = colorRecord.DefaultProductBackgroundColor.ConvertColor();
+            DefaultProductFontColor.Background = colorRecord.DefaultProductFontColor.ConvertColor();
+            ProductCommentBackgroundColor.Background = colorRecord.ProductCommentBackgroundColor.ConvertColor();
+            ProductCommentFontColor.Background = colorRecord.ProductCommentFontColor.ConvertColor();
         }
         /// <summary>
         /// Shows a warning and returns false when no order type is selected; callers stop there.
@@ -251,11 +251,11 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
         {
             var importedSettings = FileHandler.ImportSettings();
 
-            foreach (var orderType in importedSettings)
+            foreach (var colorRecord in importedSettings)
             {
-                if(_colorSettings.GetAll().Any(colorRec => colorRec.OrderTypeId == orderType.OrderTypeId))
+                if(_colorSettings.GetAll().Any(colorRec => colorRec.OrderTypeId == colorRecord.OrderTypeId))
                 {
-                    _colorSettings.AddOrUpdateColor(orderType);
+                    _colorSettings.AddOrUpdateColor(colorRecord);
                 }
             }
 

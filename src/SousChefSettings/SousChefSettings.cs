@@ -36,8 +36,7 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
                     // The response is a SettingsResponse whose RawData holds the serialized
                     // settings of type T.
                     var settings = JsonConvert.DeserializeObject<SettingsResponse>(responseString).RawData;
-                    var objectSettings = JsonConvert.DeserializeObject<T>(settings);
-                    return objectSettings;
+                    return JsonConvert.DeserializeObject<T>(settings);
                 }
 
                 return default;
@@ -102,9 +101,9 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings
         /// Parameters are sent as a JSON body; with no parameters Json.NET gives "null" and no body
         /// is written, which keeps GET requests bodyless.
         /// </summary>
-        static HttpWebRequest ApiRequest(Uri uriWithQuerry, string method, object parameters = null)
+        static HttpWebRequest ApiRequest(Uri uriWithQuery, string method, object parameters = null)
         {
-            var webRequest = (HttpWebRequest)WebRequest.Create(uriWithQuerry);
+            var webRequest = (HttpWebRequest)WebRequest.Create(uriWithQuery);
 
             webRequest.Method = method;
             webRequest.ContentType = "application/json";

@@ -48,9 +48,9 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings.DesignSettin
         /// <summary>
         /// Проверка и добавление новых заказов в цветовые настройки
         /// </summary>
-        private void CheckAndAddNewOrderTypes(List<ColorRecord> bufferList)
+        private void CheckAndAddNewOrderTypes(List<ColorRecord> defaultColors)
         {
-            foreach (var item in bufferList)
+            foreach (var item in defaultColors)
             {
                 if (_colorsForOrderTypes.FirstOrDefault(c => c.OrderTypeId == item.OrderTypeId) == null)
                 {
@@ -62,7 +62,7 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings.DesignSettin
         /// <summary>
         /// Проверка и удаление старых типов заказа в цветовых настройках
         /// </summary>
-        private void CheckAndDeleteOldOrderTypes(List<ColorRecord> bufferList)
+        private void CheckAndDeleteOldOrderTypes(List<ColorRecord> defaultColors)
         {
             List<ColorRecord> bufferColorsForOrderTypes = new List<ColorRecord>();
             // The list is copied because RemoveColor changes _colorsForOrderTypes while the loop
@@ -71,11 +71,11 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings.DesignSettin
 
             // When the counts match, nothing is removed. This holds even if ids differ, for
             // example one type added and one removed since the last save.
-            if (_colorsForOrderTypes.Count != bufferList.Count)
+            if (_colorsForOrderTypes.Count != defaultColors.Count)
             {
                 foreach (var item in bufferColorsForOrderTypes)
                 {
-                    if (bufferList.FirstOrDefault(c => c.OrderTypeId == item.OrderTypeId) is null)
+                    if (defaultColors.FirstOrDefault(c => c.OrderTypeId == item.OrderTypeId) is null)
                     {
                         RemoveColor(item);
                     }
@@ -99,10 +99,10 @@ namespace LormeDor.Back.Plugins.SousChef.MenuItems.SousChefSettings.DesignSettin
                 new ColorRecord { OrderTypeId = Guid.Empty }
             };
 
-            foreach (var or in _orderTypes)
+            foreach (var orderType in _orderTypes)
             {
-                if (!or.Deleted)
-                    colorsForOrderTypes.Add(new ColorRecord { OrderTypeId = or.Id});
+                if (!orderType.Deleted)
+                    colorsForOrderTypes.Add(new ColorRecord { OrderTypeId = orderType.Id});
             }
 
             return colorsForOrderTypes;
