@@ -256,11 +256,8 @@ namespace SousChef.Tests
                 var tree = tab.Tree;
                 tree.SelectedNode = tree.Nodes[0];
                 var mouseDown = typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic);
-                void PressAt(System.Drawing.Point point)
-                {
-                    Cursor.Position = tree.PointToScreen(point);
+                void PressAt(System.Drawing.Point point) =>
                     mouseDown.Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0) });
-                }
 
                 PressAt(tree.Nodes[0].Bounds.Location + new System.Drawing.Size(2, 2));
                 Assert.Same(tree.Nodes[0], tree.SelectedNode);
